@@ -1,5 +1,5 @@
 using System;
-using PELDEBEX.ServerCluster.Common;
+using PELDEBEX.ServerCluster.Object;
 
 namespace PELDEBEX.Client.Entity
 {

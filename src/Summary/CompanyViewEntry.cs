@@ -161,10 +161,10 @@ namespace PELDEBEX.Client.Entity.Summary
             Actions.PerformAction(Strings.Scope_ShellView,
                                   Strings.Action_UI_ShowNavBarItem,
                                   this,
-                                  new ShowNavBarItemArgs(Utils.ConvertEntityType(entityType)));
+                                  new ShowNavBarItemArgs(Framework.Main.Shell.Types.Utils.ConvertEntityType(entityType)));
 
-            Actions.PerformAction(Strings.Action_UI_SelectItem,
-                                  Strings.Action_Scope_UI_SelectItem_BusinessPanel,
+            Actions.PerformAction(Strings.Action_Scope_UI_SelectItem_BusinessPanel,
+                                  Strings.Action_UI_SelectItem,
                                   this,
                                   args);
         }

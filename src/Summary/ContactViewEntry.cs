@@ -130,8 +130,8 @@ namespace PELDEBEX.Client.Entity.Summary
 			var args = new SelectItemsArgs(entityType, new[] { CommonDB.GetEntityItem(entity) });
 			// The navigation section is shown before the selection request, so the business panel
 			// can select in the right list.
-			Actions.PerformAction(Strings.Scope_ShellView, Strings.Action_UI_ShowNavBarItem, this, new ShowNavBarItemArgs(Utils.ConvertEntityType(entityType)));
-			Actions.PerformAction(Strings.Action_UI_SelectItem, Strings.Action_Scope_UI_SelectItem_BusinessPanel, this, args);
+			Actions.PerformAction(Strings.Scope_ShellView, Strings.Action_UI_ShowNavBarItem, this, new ShowNavBarItemArgs(Framework.Main.Shell.Types.Utils.ConvertEntityType(entityType)));
+			Actions.PerformAction(Strings.Action_Scope_UI_SelectItem_BusinessPanel, Strings.Action_UI_SelectItem, this, args);
 		}
 
 		Control CreateDateRanges(int x, int y, int width)

@@ -102,19 +102,19 @@ public class CtrlDataRanges : PELDEBEX.Client.Framework.BaseUserControl
             this.dataRanges = dateRangeDialog.EditDateRanges;
             // The owner is selected again so the summary rebuilds from fresh data. If the cache no
             // longer has the item, nothing is selected.
-            if (entityType == EntityType.CONTACT)
+            if (entityType == EntityType.Contact)
             {
                 var item = PELDEBEX.Client.Access.Cache.Shared.ContactDB.ContactFromContactId(contactId);
                 if (item != null)
                     ModuleInfoCollection.InstanceOf()[ModuleInfo.Contact].PrimaryModule.PerformAction(AppActionType.Select, this,
-                                                   new SelectItemsArgs(EntityType.CONTACT, new IEntityItem[] { item }));
+                                                   new SelectItemsArgs(EntityType.Contact, new IEntityItem[] { item }));
             }
-            if (entityType == EntityType.COMPANY)
+            if (entityType == EntityType.Company)
             {
                 var item = PELDEBEX.Client.Access.Cache.Shared.CompanyDB.CompanyFromCompanyId(companyId);
                 if (item != null)
                     ModuleInfoCollection.InstanceOf()[ModuleInfo.Contact].PrimaryModule.PerformAction(AppActionType.Select, this,
-                                                   new SelectItemsArgs(EntityType.COMPANY, new IEntityItem[] { item }));
+                                                   new SelectItemsArgs(EntityType.Company, new IEntityItem[] { item }));
             }
         }
     }

@@ -378,7 +378,7 @@ namespace PELDEBEX.Client.Entity.Summary
             this.Controls.Add(this.GridControlOriginal);
             this.Controls.Add(this.simpleButtonNew);
             this.Controls.Add(this.simpleButtonDelete);
-            this.Icon = (Icon)resources.GetObject("$this.Icon");
+            this.Icon = (System.Drawing.Icon)resources.GetObject("$this.Icon");
             this.MaximizeBox = false;
             this.MinimizeBox = false;
             this.Name = "FrmContactToCompanyDateRange";

@@ -18,11 +18,8 @@ using PELDEBEX.Client.Language;
 using PELDEBEX.Library.ClientLibrary;
 using PELDEBEX.Library.FormLibrary;
 using PELDEBEX.ServerCluster.Calendar;
-using PELDEBEX.ServerCluster.Client;
 using PELDEBEX.ServerCluster.Email;
 using PELDEBEX.ServerCluster.Entity;
-using PELDEBEX.ServerCluster.Extension;
-using PELDEBEX.ServerCluster.MetaData;
 using PELDEBEX.ServerCluster.Module;
 using PELDEBEX.ServerCluster.Object;
 using PELDEBEX.ServerCluster.Property;
@@ -220,7 +217,7 @@ namespace PELDEBEX.Client.Entity.Summary
                 // one company to attach them to.
                 if (Global.Global.ShowContactToCompanyDateRange && array.Length > 0)
                 {
-                    contactToCompanyDateRanges = ServerProvider.Instance.Server.ContactToCompanyDateRangeDB.LoadAllByContactId(contactItem.Id);
+                    contactToCompanyDateRanges = ServerProvider.Server.ContactToCompanyDateRangeDB.LoadAllByContactId(contactItem.Id);
                 }
 
                 // set associated company with date relationship
@@ -610,7 +607,7 @@ namespace PELDEBEX.Client.Entity.Summary
                         item = string.IsNullOrWhiteSpace(c.CalleeName) ? c.CalleeNumber : string.IsNullOrWhiteSpace(c.CalleeNumber) ? c.CalleeName : c.CalleeName + " (" + c.CalleeNumber + ")";
                     }
 
-                    content.AddItem(new ViewItem(c.Id, ItemType.Phone, item, c.StartTime.ToLocalTime(), c.OwnerId, c.Direction, c.HasRecording, c.HasVoicemail));
+                    content.AddItem(new ViewItem(c.Id, ItemType.PhoneCall, item, c.StartTime.ToLocalTime(), c.OwnerId, c.Direction, c.HasRecording, c.HasVoicemail));
                 }
             }
 
@@ -674,7 +671,7 @@ namespace PELDEBEX.Client.Entity.Summary
                     bool isCredit = i.Type == InvoiceType.CreditNote;
 
                     // false is passed for the won flag, and isCredit marks credit notes.
-                    content.AddItem(new ViewItem(i.Id, ItemType.Invoice, i.InvoiceNumber, i.ModifiedOn.ToLocalTime(), i.OwnerId, false, isCredit));
+                    content.AddItem(new ViewItem(i.Id, ItemType.Sales, i.InvoiceNumber, i.ModifiedOn.ToLocalTime(), i.OwnerId, false, isCredit));
                 }
             }
             if (ContactSummaryConfig.InstanceOf().SMS.Visible)
@@ -1049,7 +1046,7 @@ namespace PELDEBEX.Client.Entity.Summary
                 // resolved. Otherwise an empty list is used, so each entry gets no ranges.
                 if (Global.Global.ShowContactToCompanyDateRange && contactIdArray.Length > 0)
                 {
-                    contactToCompanyDateRanges = ServerProvider.Instance.Server.ContactToCompanyDateRangeDB.LoadAllByCompanyId(companyItem.Id);
+                    contactToCompanyDateRanges = ServerProvider.Server.ContactToCompanyDateRangeDB.LoadAllByCompanyId(companyItem.Id);
                 }
 
                 int num = 0;
@@ -1151,7 +1148,7 @@ namespace PELDEBEX.Client.Entity.Summary
                         item = string.IsNullOrWhiteSpace(c.CalleeName) ? c.CalleeNumber : string.IsNullOrWhiteSpace(c.CalleeNumber) ? c.CalleeName : c.CalleeName + " (" + c.CalleeNumber + ")";
                     }
 
-                    content.AddItem(new ViewItem(c.Id, ItemType.Phone, item, c.StartTime.ToLocalTime(), c.OwnerId, c.Direction, c.HasRecording, c.HasVoicemail));
+                    content.AddItem(new ViewItem(c.Id, ItemType.PhoneCall, item, c.StartTime.ToLocalTime(), c.OwnerId, c.Direction, c.HasRecording, c.HasVoicemail));
                 }
             }
 
@@ -1215,7 +1212,7 @@ namespace PELDEBEX.Client.Entity.Summary
                 {
                     bool isCredit = i.Type == InvoiceType.CreditNote;
 
-                    content.AddItem(new ViewItem(i.Id, ItemType.Invoice, i.InvoiceNumber, i.ModifiedOn.ToLocalTime(), i.OwnerId, false, isCredit));
+                    content.AddItem(new ViewItem(i.Id, ItemType.Sales, i.InvoiceNumber, i.ModifiedOn.ToLocalTime(), i.OwnerId, false, isCredit));
                 }
             }
 

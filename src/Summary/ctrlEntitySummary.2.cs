@@ -10,7 +10,7 @@ using PELDEBEX.Client.Framework.Attributes;
 using PELDEBEX.Client.Framework.Business;
 using PELDEBEX.Client.Framework.Main.BusinessPanel.EventArgs;
 using PELDEBEX.Client.Global;
-using PELDEBEX.ServerCluster.Common;
+using PELDEBEX.ServerCluster.Object;
 using PELDEBEX.ServerCluster.Entity;
 
 namespace PELDEBEX.Client.Entity.Summary {
@@ -101,7 +101,7 @@ namespace PELDEBEX.Client.Entity.Summary {
 			// Stored before the worker runs, so ShareItem and the items grid see this request.
 			m_lastRequest = request;
 
-			if (request.Entities.Length == 0) {
+			if (request.Entities.Count == 0) {
 				// Show no entities summary.
 				SuspendLayout();
 				try {
@@ -120,7 +120,7 @@ namespace PELDEBEX.Client.Entity.Summary {
 				}
 
 				// Get the contents of the loaded item
-				EntityBase parent = null;
+				PELDEBEX.ServerCluster.Object.Entity parent = null;
 				// Passes the parent entity to the worker only for child entities whose project
 				// does not share its items.
 				if (m_lastRequest.ParentRelation == EntityRelationType.ChildEntity && !ShareItem)
@@ -307,12 +307,12 @@ namespace PELDEBEX.Client.Entity.Summary {
 					if (entry.GetType() == typeof(ProjectPropertyViewEntry) && ((ProjectPropertyViewEntry)entry).IconIndex > 0) {
 						var lblValue = new DevExpress.XtraEditors.LabelControl();
 						lblValue.Appearance.ImageList = PELDEBEX.Client.Icon.ControlIconList.ImageList;
-						if (((ProjectPropertyViewEntry)entry).PropertyType == ProjectPropertyType.ProjectPriority)
+						if (((ProjectPropertyViewEntry)entry).PropertyType == ProjectPropertyType.Priority)
 							lblValue.Appearance.ImageIndex = PELDEBEX.Client.Icon.ControlIconList.GetPriorityIconIndex(((ProjectPropertyViewEntry)entry).IconIndex);
-						else if (((ProjectPropertyViewEntry)entry).PropertyType == ProjectPropertyType.ProjectStatus)
+						else if (((ProjectPropertyViewEntry)entry).PropertyType == ProjectPropertyType.Status)
 							lblValue.Appearance.ImageIndex = PELDEBEX.Client.Icon.ControlIconList.GetStatusIconIndex(((ProjectPropertyViewEntry)entry).IconIndex);
 						else
-							lblValue.Appearance.ImageIndex = PELDEBEX.Client.Icon.ControlIconList.GetProjectCategoryIconIndex(((ProjectPropertyViewEntry)entry).IconIndex, false);
+							lblValue.Appearance.ImageIndex = PELDEBEX.Client.Icon.ControlIconList.GetProjectTypeIconIndex(((ProjectPropertyViewEntry)entry).IconIndex, false);
 
 						lblValue.ImageAlignToText = DevExpress.XtraEditors.ImageAlignToText.LeftTop;
 						var valueWidth = blockWidth - (nameWidth + entryGap) - 6;

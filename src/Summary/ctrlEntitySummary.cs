@@ -146,7 +146,7 @@ namespace PELDEBEX.Client.Entity.Summary
 
             // A project parent is passed to the query only when its ShareItems flag is false;
             // otherwise the query gets no parent.
-            if (_multiEntity?.ParentEntity?.Entity?.EntityType == EntityType.ET_Project && !UserOwnsParentProject())
+            if (_multiEntity?.ParentEntity?.Entity?.EntityType == EntityType.Project && !UserOwnsParentProject())
             {
                 parentEntity = _multiEntity.ParentEntity.Entity;
             }
@@ -354,7 +354,7 @@ namespace PELDEBEX.Client.Entity.Summary
 
         private bool UserOwnsParentProject()
         {
-            if (_multiEntity?.ParentEntity?.EntityType == EntityType.ET_Project)
+            if (_multiEntity?.ParentEntity?.EntityType == EntityType.Project)
             {
 
                 var id = _multiEntity.ParentEntity.Id;

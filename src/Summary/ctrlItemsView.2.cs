@@ -66,29 +66,29 @@ namespace PELDEBEX.Client.Entity.Summary {
                 if (selectedRow == null) return;
                 Guid id = (Guid)selectedRow["Id"];
                 // ItemType is stored as an int in the table and cast back to the enum here.
-                PELDEBEX.ServerCluster.Common.ItemType type = (PELDEBEX.ServerCluster.Common.ItemType)selectedRow["ItemType"];
+                PELDEBEX.ServerCluster.Object.ItemType type = (PELDEBEX.ServerCluster.Object.ItemType)selectedRow["ItemType"];
 
                 if (selectedRow != null) {
                     switch (type) {
-                        case PELDEBEX.ServerCluster.Common.ItemType.Note:
+                        case PELDEBEX.ServerCluster.Object.ItemType.Note:
                             OpenNote(m_parentModule, ref selectedRow);
                             break;
-                        case PELDEBEX.ServerCluster.Common.ItemType.Task:
+                        case PELDEBEX.ServerCluster.Object.ItemType.Task:
                             OpenTask(m_parentModule, ref selectedRow);
                             break;
-                        case PELDEBEX.ServerCluster.Common.ItemType.Calendar:
+                        case PELDEBEX.ServerCluster.Object.ItemType.Calendar:
                             OpenCalendar(m_parentModule, ref selectedRow);
                             break;
-                        case PELDEBEX.ServerCluster.Common.ItemType.Email:
+                        case PELDEBEX.ServerCluster.Object.ItemType.Email:
                             OpenEmail(m_parentModule, ref selectedRow);
                             break;
-                        case PELDEBEX.ServerCluster.Common.ItemType.Opportunity:
+                        case PELDEBEX.ServerCluster.Object.ItemType.Opportunity:
                             OpenOpportunity(m_parentModule, ref selectedRow);
                             break;
                         // These item types have no editor to open.
-                        case PELDEBEX.ServerCluster.Common.ItemType.Unknown: break;
-                        case PELDEBEX.ServerCluster.Common.ItemType.Attachment: break;
-                        case PELDEBEX.ServerCluster.Common.ItemType.Contact: break;
+                        case PELDEBEX.ServerCluster.Object.ItemType.Unknown: break;
+                        case PELDEBEX.ServerCluster.Object.ItemType.Attachment: break;
+                        case PELDEBEX.ServerCluster.Object.ItemType.Contact: break;
                     }
                     // The Open methods write a new subject and date into the DataRow after the
                     // editor returns, so the view is refreshed to show them.
@@ -160,24 +160,24 @@ namespace PELDEBEX.Client.Entity.Summary {
                 // Attachment, Unknown and Contact items get no icon, so their Type cell stays
                 // null.
                 switch (item.ItemType) {
-                    case PELDEBEX.ServerCluster.Common.ItemType.Calendar:
+                    case PELDEBEX.ServerCluster.Object.ItemType.Calendar:
                         row["Type"] = Icon.ControlIconList.ImageList.Images[Icon.ControlIconList.Calendar];
                         break;
-                    case PELDEBEX.ServerCluster.Common.ItemType.Note:
+                    case PELDEBEX.ServerCluster.Object.ItemType.Note:
                         row["Type"] = Icon.ControlIconList.ImageList.Images[Icon.ControlIconList.Note];
                         break;
-                    case PELDEBEX.ServerCluster.Common.ItemType.Task:
+                    case PELDEBEX.ServerCluster.Object.ItemType.Task:
                         row["Type"] = Icon.ControlIconList.ImageList.Images[Icon.ControlIconList.Task];
                         break;
-                    case PELDEBEX.ServerCluster.Common.ItemType.Email:
+                    case PELDEBEX.ServerCluster.Object.ItemType.Email:
                         row["Type"] = Icon.ControlIconList.ImageList.Images[Icon.ControlIconList.Email];
                         break;
-                    case PELDEBEX.ServerCluster.Common.ItemType.Opportunity:
+                    case PELDEBEX.ServerCluster.Object.ItemType.Opportunity:
                         row["Type"] = Icon.ControlIconList.ImageList.Images[Icon.ControlIconList.Opportunity];
                         break;
-                    case PELDEBEX.ServerCluster.Common.ItemType.Attachment: break;
-                    case PELDEBEX.ServerCluster.Common.ItemType.Unknown: break;
-                    case PELDEBEX.ServerCluster.Common.ItemType.Contact: break;
+                    case PELDEBEX.ServerCluster.Object.ItemType.Attachment: break;
+                    case PELDEBEX.ServerCluster.Object.ItemType.Unknown: break;
+                    case PELDEBEX.ServerCluster.Object.ItemType.Contact: break;
                 }
                 #endregion
                 // Dates are shown in local time. The Open methods convert their refreshed dates
@@ -267,7 +267,7 @@ namespace PELDEBEX.Client.Entity.Summary {
             // The direction comes from the first ItemNews entry and defaults to Outgoing when the
             // list is empty. Unlike the other types, the row is not refreshed after an email is
             // viewed.
-            Framework.Email.Action.EventArgs.NewEmailEventArgs newEmailArgs = new Framework.Email.Action.EventArgs.NewEmailEventArgs((info.ItemNews.Count == 0 ? PELDEBEX.ServerCluster.Common.ItemDirection.Outgoing : info.ItemNews[0].Direction), info.Email);
+            Framework.Email.Action.EventArgs.NewEmailEventArgs newEmailArgs = new Framework.Email.Action.EventArgs.NewEmailEventArgs((info.ItemNews.Count == 0 ? PELDEBEX.ServerCluster.Object.ItemDirection.Outgoing : info.ItemNews[0].Direction), info.Email);
             Framework.Email.Editor.EventArgs.ViewEmailEventArgs args = new Framework.Email.Editor.EventArgs.ViewEmailEventArgs(newEmailArgs.ItemId,newEmailArgs.Email.MessageId, newEmailArgs.BinaryFilePath);
             Actions.PerformAction("Email.Editor.Modules.EmailEditor", "Email.Editor.SupportedKeys.ViewEmail", parentModule, args);
         }
