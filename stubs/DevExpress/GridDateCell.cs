@@ -18,10 +18,12 @@ namespace DevExpress.XtraGrid.Views.Grid
                 : base.GetFormattedValue(value, rowIndex, ref cellStyle, valueTypeConverter, formattedValueTypeConverter, context);
         }
 
+        // The base text cell is not called: under Mono it swaps in its own text box.
         public override void InitializeEditingControl(int rowIndex, object initialFormattedValue, DataGridViewCellStyle dataGridViewCellStyle)
         {
-            base.InitializeEditingControl(rowIndex, initialFormattedValue, dataGridViewCellStyle);
             var picker = (GridDateEditingControl)DataGridView.EditingControl;
+            picker.ApplyCellStyleToEditingControl(dataGridViewCellStyle);
+            picker.EditingControlRowIndex = rowIndex;
             picker.Value = GetValue(rowIndex) is DateTime date && date >= DateTimePicker.MinimumDateTime ? date : DateTime.Today;
             picker.EditingControlValueChanged = false;
         }

@@ -88,6 +88,7 @@ namespace DevExpress.XtraGrid.Views.Grid
                 value.ColumnHeaderMouseClick += OnColumnHeaderMouseClick;
                 value.CellDoubleClick += OnCellDoubleClick;
                 value.CellValueChanged += OnCellValueChanged;
+                value.EditingControlShowing += OnEditingControlShowing;
                 value.MainView = this;
                 RefreshData();
             }
@@ -266,6 +267,12 @@ namespace DevExpress.XtraGrid.Views.Grid
             m_filling = true;
             property.SetValue(item, value ?? (item is DataRowView ? DBNull.Value : null));
             m_filling = false;
+        }
+
+        // The memo editor edits several lines.
+        private void OnEditingControlShowing(object sender, DataGridViewEditingControlShowingEventArgs e)
+        {
+            if (e.Control is TextBox box) box.Multiline = (m_grid.CurrentCell?.OwningColumn.Tag as GridColumn)?.ColumnEdit is RepositoryItemMemoExEdit;
         }
 
         private void OnListChanged(object sender, ListChangedEventArgs e)

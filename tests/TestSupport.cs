@@ -1,0 +1,45 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
+using System.Threading;
+using System.Windows.Forms;
+using PELDEBEX.Client.Access.Proxy;
+using PELDEBEX.Client.Modules;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+namespace EntitySummary.Tests
+{
+    // Starts the client against the shipped sample data, as Program.Main does, and helps tests wait for the page.
+    public static class TestSupport
+    {
+        public static void Start()
+        {
+            ServerProvider.Connect(null);
+            StandInModule.RegisterAll();
+        }
+
+        public static void WaitFor(Func<bool> condition, int milliseconds = 15000)
+        {
+            var end = DateTime.Now.AddMilliseconds(milliseconds);
+            while (!condition())
+            {
+                Assert.True(DateTime.Now < end, "timed out waiting for the page");
+                Application.DoEvents();
+                Thread.Sleep(20);
+            }
+        }
+
+        public static T Field<T>(object owner, string name)
+        {
+            return (T)owner.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).GetValue(owner);
+        }
+
+        public static IEnumerable<Control> All(Control root)
+        {
+            return root.Controls.Cast<Control>().SelectMany(c => new[] { c }.Concat(All(c)));
+        }
+    }
+}
