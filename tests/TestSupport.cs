@@ -5,6 +5,7 @@ using System.Reflection;
 using System.Threading;
 using System.Windows.Forms;
 using PELDEBEX.Client.Access.Proxy;
+using PELDEBEX.Client.Entity.Summary;
 using PELDEBEX.Client.Modules;
 using Xunit;
 
@@ -26,7 +27,7 @@ namespace EntitySummary.Tests
             var end = DateTime.Now.AddMilliseconds(milliseconds);
             while (!condition())
             {
-                Assert.True(DateTime.Now < end, "timed out waiting for the page");
+                Assert.True(DateTime.Now < end, "timed out waiting for the page: " + condition.Method);
                 Application.DoEvents();
                 Thread.Sleep(20);
             }
@@ -35,6 +36,20 @@ namespace EntitySummary.Tests
         public static T Field<T>(object owner, string name)
         {
             return (T)owner.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).GetValue(owner);
+        }
+
+        // Shows the entity as the main window does and waits until the page is rebuilt.
+        public static void WaitForSummary(CtrlEntitySummary summary)
+        {
+            WaitFor(() => Field<QueryWorker>(summary, "_qw") == null);
+        }
+
+        // Clicks a link as a user does and waits for the navigation it starts.
+        public static void ClickLink(Control root, string text)
+        {
+            var link = All(root).OfType<LinkLabel>().First(l => l.Text == text);
+            typeof(LinkLabel).GetMethod("OnLinkClicked", BindingFlags.Instance | BindingFlags.NonPublic)
+                .Invoke(link, new object[] { new LinkLabelLinkClickedEventArgs(link.Links[0]) });
         }
 
         public static IEnumerable<Control> All(Control root)

@@ -28,7 +28,7 @@ namespace DevExpress.XtraEditors
             set
             {
                 m_autoSizeMode = value;
-                AutoSize = value == LabelAutoSizeMode.Default || value == LabelAutoSizeMode.Horizontal;
+                AutoSize = value == LabelAutoSizeMode.Default;
                 FitHeight();
             }
         }
@@ -44,8 +44,7 @@ namespace DevExpress.XtraEditors
         private void ApplyAppearance()
         {
             Appearance.ApplyTo(this);
-            var align = Appearance.TextOptions.HAlignment;
-            TextAlign = align == HorzAlignment.Far ? ContentAlignment.TopRight : align == HorzAlignment.Center ? ContentAlignment.TopCenter : ContentAlignment.TopLeft;
+            TextAlign = Appearance.TextOptions.HAlignment == HorzAlignment.Far ? ContentAlignment.TopRight : ContentAlignment.TopLeft;
             FitHeight();
             Invalidate();
         }
@@ -90,7 +89,7 @@ namespace DevExpress.XtraEditors
                 indent = image.Width + 3;
             }
             var flags = TextFormatFlags.WordBreak | (center ? TextFormatFlags.VerticalCenter : TextFormatFlags.Top) | (AutoEllipsis ? TextFormatFlags.EndEllipsis : 0)
-                | (TextAlign == ContentAlignment.TopRight ? TextFormatFlags.Right : TextAlign == ContentAlignment.TopCenter ? TextFormatFlags.HorizontalCenter : TextFormatFlags.Left);
+                | (TextAlign == ContentAlignment.TopRight ? TextFormatFlags.Right : TextFormatFlags.Left);
             TextRenderer.DrawText(e.Graphics, Text, Font, new Rectangle(indent, 0, Width - indent, Height), ForeColor, flags);
         }
     }

@@ -2,25 +2,25 @@
 namespace DevExpress.Data
 {
     public enum ColumnSortOrder { None, Ascending, Descending }
-    public enum SummaryItemType { None, Count }
+    public enum SummaryItemType { Count }
 }
 
 namespace DevExpress.LookAndFeel
 {
-    public enum LookAndFeelStyle { Flat, UltraFlat, Style3D, Office2003, Skin }
+    public enum LookAndFeelStyle { Flat, UltraFlat }
 }
 
 namespace DevExpress.Utils
 {
     public enum DefaultBoolean { Default, True, False }
-    public enum HorzAlignment { Default, Near, Center, Far }
+    public enum HorzAlignment { Default, Far }
 }
 
 namespace DevExpress.XtraEditors
 {
     public enum ImageAlignToText { None, LeftTop, LeftCenter }
     public enum ImageLocation { Default, TopCenter }
-    public enum LabelAutoSizeMode { Default, Horizontal, Vertical, None }
+    public enum LabelAutoSizeMode { Default, Vertical, None }
 }
 
 namespace DevExpress.XtraEditors.Controls
@@ -47,5 +47,5 @@ namespace DevExpress.XtraEditors.Mask
 
 namespace DevExpress.XtraGrid
 {
-    public enum ColumnSortMode { Default, Value, DisplayText, Custom }
+    public enum ColumnSortMode { Default, Custom }
 }
