@@ -59,6 +59,7 @@ namespace PELDEBEX.Client.Entity.Summary
             SuspendLayout();
             SetLanguageText();
             ResumeLayout();
+            new ScrollHelper(m_pnlBlocks).EnableScrollOnMouseWheel();
         }
         private void RegisterEvents()
         {

@@ -134,6 +134,9 @@ namespace DevExpress.XtraEditors
 
         public new RepositoryItemMemoEdit Properties => (RepositoryItemMemoEdit)base.Properties;
 
+        // A null line shows as an empty one; the text box of Mono throws on it.
+        public new string[] Lines { get => base.Lines; set => base.Lines = Array.ConvertAll(value, l => l ?? ""); }
+
         protected override void ApplyProperties()
         {
             base.ApplyProperties();
