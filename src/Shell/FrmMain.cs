@@ -41,6 +41,15 @@ namespace PELDEBEX.Client.Shell
             m_lstSections.SelectedIndex = 0;
         }
 
+        protected override void Dispose(bool disposing)
+        {
+            if (disposing)
+            {
+                ModuleInfoCollection.InstanceOf().Unregister(this);
+            }
+            base.Dispose(disposing);
+        }
+
         public bool SupportsAction(string key)
         {
             return m_actions.Supports(key);

@@ -232,6 +232,8 @@ namespace PELDEBEX.Client.Entity.Summary
             SuspendLayout();
             try
             {
+                // Hidden while rebuilt: showing it again lets ScrollHelper hook the new entries.
+                m_pnlBlocks.Visible = false;
                 ClearSummary();
                 _viewContent = content;
 
@@ -246,6 +248,7 @@ namespace PELDEBEX.Client.Entity.Summary
             }
             finally
             {
+                m_pnlBlocks.Visible = true;
                 ResumeLayout();
             }
 

@@ -41,9 +41,30 @@ namespace DevExpress.XtraEditors
 
         public bool AlwaysScrollActiveControlIntoView { get; set; } = true;
 
+        public new XtraScrollProperties VerticalScroll => new XtraScrollProperties(base.VerticalScroll);
+
         protected override Point ScrollToControl(Control activeControl)
         {
             return AlwaysScrollActiveControlIntoView ? base.ScrollToControl(activeControl) : DisplayRectangle.Location;
+        }
+    }
+
+    // The scroll bar of the DevExpress scrollable panel: a value past either end stops at that end.
+    public class XtraScrollProperties
+    {
+        private readonly ScrollProperties m_scroll;
+
+        internal XtraScrollProperties(ScrollProperties scroll)
+        {
+            m_scroll = scroll;
+        }
+
+        public int LargeChange => m_scroll.LargeChange;
+
+        public int Value
+        {
+            get => m_scroll.Value;
+            set => m_scroll.Value = System.Math.Max(m_scroll.Minimum, System.Math.Min(value, m_scroll.Maximum - m_scroll.LargeChange + 1));
         }
     }
 
