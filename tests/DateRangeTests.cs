@@ -29,10 +29,7 @@ namespace EntitySummary.Tests
 
         public DateRangeTests()
         {
-            TestSupport.Start();
-            m_frmMain = new FrmMain();
-            PELDEBEX.Client.Global.Global.FrmMain = m_frmMain;
-            m_frmMain.Show();
+            m_frmMain = TestSupport.StartMainWindow();
             m_summary = TestSupport.Field<CtrlEntitySummary>(m_frmMain, "m_summary");
             m_ann = ContactId("Ann");
             m_acme = CompanyDB.GetAll().First(c => c.Name == "Acme Corp").Id;
@@ -44,14 +41,6 @@ namespace EntitySummary.Tests
         }
 
         private static Guid ContactId(string firstName) => ContactDB.GetAll().First(c => c.FirstName == firstName).Id;
-
-        private void Choose(NavBarEntityType section, string name)
-        {
-            TestSupport.Field<ListBox>(m_frmMain, "m_lstSections").SelectedItem = section;
-            var entities = TestSupport.Field<ListBox>(m_frmMain, "m_lstEntities");
-            entities.SelectedItem = entities.Items.Cast<EntityItemBase>().First(i => i.Name == name);
-            TestSupport.WaitForSummary(m_summary);
-        }
 
         private CtrlDataRanges List(Guid contactId) => TestSupport.All(m_summary).OfType<CtrlDataRanges>()
             .Single(c => TestSupport.Field<Guid>(c, "contactId") == contactId && TestSupport.Field<Guid>(c, "companyId") == m_acme);
@@ -90,9 +79,9 @@ namespace EntitySummary.Tests
         [Fact]
         public void ListsShowTheRangesNewestFirstUnderCompanyAndContactLinks()
         {
-            Choose(NavBarEntityType.Contacts, "Ann Lee");
+            TestSupport.Choose(m_frmMain, NavBarEntityType.Contacts, "Ann Lee");
             Assert.Equal(s_annAtAcme, Lines(List(m_ann)));
-            Choose(NavBarEntityType.Companies, "Acme Corp");
+            TestSupport.Choose(m_frmMain, NavBarEntityType.Companies, "Acme Corp");
             Assert.Equal(s_annAtAcme, Lines(List(m_ann)));
             Assert.Equal(new[] { "Set up..." }, Lines(List(ContactId("Carl"))));
         }
@@ -106,14 +95,14 @@ namespace EntitySummary.Tests
                 new ContactToCompanyDateRange { Comment = "Founder" + Environment.NewLine + "left in 2011" },
                 new ContactToCompanyDateRange { StartDate = new DateTime(2012, 5, 1), EndDate = new DateTime(2013, 1, 31) },
             });
-            Choose(NavBarEntityType.Contacts, "Ann Lee");
+            TestSupport.Choose(m_frmMain, NavBarEntityType.Contacts, "Ann Lee");
             Assert.Equal(new[] { "Ann", "2012-05-01 - 2013-01-31", "Undefined - Unlimited(Founder...)" }, Lines(List(m_ann)));
             Assert.Equal(34, List(m_ann).Height);
 
             ServerProvider.Server.ContactToCompanyDateRangeDB.Refresh(m_ann, m_acme,
                 Enumerable.Range(1, 11).Select(i => new ContactToCompanyDateRange { StartDate = new DateTime(2000 + i, 1, 1) }).ToList());
-            Choose(NavBarEntityType.Contacts, "Carl Moss");
-            Choose(NavBarEntityType.Contacts, "Ann Lee");
+            TestSupport.Choose(m_frmMain, NavBarEntityType.Contacts, "Carl Moss");
+            TestSupport.Choose(m_frmMain, NavBarEntityType.Contacts, "Ann Lee");
             Assert.Equal(170, List(m_ann).Height);
             Assert.Equal("2011-01-01 - Unlimited", Lines(List(m_ann))[1]);
 
@@ -130,7 +119,7 @@ namespace EntitySummary.Tests
         [Fact]
         public void NewEditAndOkSaveTheRangesAndShowTheContactAgain()
         {
-            Choose(NavBarEntityType.Contacts, "Ann Lee");
+            TestSupport.Choose(m_frmMain, NavBarEntityType.Contacts, "Ann Lee");
             InDialog(List(m_ann), (dialog, grid) =>
             {
                 Assert.Equal(new[] { "Ann|Lee|2020-01-01||Board member", "Ann|Lee|2015-03-01|2018-12-31|Sales lead" }, Rows(grid));
@@ -148,7 +137,7 @@ namespace EntitySummary.Tests
         [Fact]
         public void DeleteAndOkOnACompanySummarySaveAndShowTheCompanyAgain()
         {
-            Choose(NavBarEntityType.Companies, "Acme Corp");
+            TestSupport.Choose(m_frmMain, NavBarEntityType.Companies, "Acme Corp");
             InDialog(List(m_ann), (dialog, grid) =>
             {
                 grid.ClearSelection();
@@ -166,7 +155,7 @@ namespace EntitySummary.Tests
         [Fact]
         public void CancelChangesNothing()
         {
-            Choose(NavBarEntityType.Contacts, "Ann Lee");
+            TestSupport.Choose(m_frmMain, NavBarEntityType.Contacts, "Ann Lee");
             var list = List(m_ann);
             InDialog(list, (dialog, grid) =>
             {

@@ -27,10 +27,7 @@ namespace EntitySummary.Tests
 
         public EntryButtonTests()
         {
-            TestSupport.Start();
-            m_frmMain = new FrmMain();
-            PELDEBEX.Client.Global.Global.FrmMain = m_frmMain;
-            m_frmMain.Show();
+            m_frmMain = TestSupport.StartMainWindow();
             m_summary = TestSupport.Field<CtrlEntitySummary>(m_frmMain, "m_summary");
         }
 

@@ -19,11 +19,7 @@ namespace EntitySummary.Tests
 
         public MainWindowTests()
         {
-            // As Program.Main builds it.
-            TestSupport.Start();
-            m_frmMain = new FrmMain();
-            PELDEBEX.Client.Global.Global.FrmMain = m_frmMain;
-            m_frmMain.Show();
+            m_frmMain = TestSupport.StartMainWindow();
             m_sections = TestSupport.Field<ListBox>(m_frmMain, "m_lstSections");
             m_entities = TestSupport.Field<ListBox>(m_frmMain, "m_lstEntities");
             m_summary = TestSupport.Field<CtrlEntitySummary>(m_frmMain, "m_summary");
@@ -38,29 +34,16 @@ namespace EntitySummary.Tests
 
         private string Selected => ((EntityItemBase)m_entities.SelectedItem)?.Name;
 
-        private void Choose(NavBarEntityType section, string name)
-        {
-            m_sections.SelectedItem = section;
-            m_entities.SelectedItem = m_entities.Items.Cast<EntityItemBase>().First(i => i.Name == name);
-            TestSupport.WaitForSummary(m_summary);
-        }
-
-        private void Wait(Func<bool> condition)
-        {
-            try { TestSupport.WaitFor(condition); }
-            catch (Exception) { throw new Exception(Selected + "|" + Caption + "|" + m_sections.SelectedItem + "|" + string.Join(",", TestSupport.All(m_summary).OfType<LinkLabel>().Select(l => l.Text))); }
-        }
-
         [Fact]
         public void ChoosingAnEntityOfEachSectionShowsItsSummary()
         {
-            Choose(NavBarEntityType.Contacts, "Ann Lee");
+            TestSupport.Choose(m_frmMain, NavBarEntityType.Contacts, "Ann Lee");
             Assert.Equal("Dr. Ann Lee CTO", Caption);
-            Choose(NavBarEntityType.Companies, "Acme Corp");
+            TestSupport.Choose(m_frmMain, NavBarEntityType.Companies, "Acme Corp");
             Assert.Equal("Acme Corp", Caption);
-            Choose(NavBarEntityType.Projects, "Website relaunch");
+            TestSupport.Choose(m_frmMain, NavBarEntityType.Projects, "Website relaunch");
             Assert.Equal("Website relaunch", Caption);
-            Choose(NavBarEntityType.Categories, "VIP");
+            TestSupport.Choose(m_frmMain, NavBarEntityType.Categories, "VIP");
             Assert.Equal("VIP", Caption);
 
             m_entities.SelectedItem = null;
@@ -70,23 +53,23 @@ namespace EntitySummary.Tests
         [Fact]
         public void LinksOnTheSummarySwitchSectionAndShowThatEntity()
         {
-            Choose(NavBarEntityType.Contacts, "Ann Lee");
+            TestSupport.Choose(m_frmMain, NavBarEntityType.Contacts, "Ann Lee");
             TestSupport.ClickLink(m_summary, "Customers\\VIP");
-            Wait(() => Selected == "VIP" && Caption == "VIP");
+            TestSupport.WaitFor(() => Selected == "VIP" && Caption == "VIP");
             Assert.Equal(NavBarEntityType.Categories, m_sections.SelectedItem);
 
-            Choose(NavBarEntityType.Contacts, "Ann Lee");
+            TestSupport.Choose(m_frmMain, NavBarEntityType.Contacts, "Ann Lee");
 
             TestSupport.ClickLink(m_summary, "Website relaunch");
-            Wait(() => Selected == "Website relaunch" && Caption == "Website relaunch");
+            TestSupport.WaitFor(() => Selected == "Website relaunch" && Caption == "Website relaunch");
             Assert.Equal(NavBarEntityType.Projects, m_sections.SelectedItem);
 
             TestSupport.ClickLink(m_summary, "Acme Corp");
-            Wait(() => Selected == "Acme Corp" && Caption == "Acme Corp");
+            TestSupport.WaitFor(() => Selected == "Acme Corp" && Caption == "Acme Corp");
             Assert.Equal(NavBarEntityType.Companies, m_sections.SelectedItem);
 
             TestSupport.ClickLink(m_summary, "Carl Moss");
-            Wait(() => Selected == "Carl Moss" && Caption.Contains("Carl Moss"));
+            TestSupport.WaitFor(() => Selected == "Carl Moss" && Caption.Contains("Carl Moss"));
             Assert.Equal(NavBarEntityType.Contacts, m_sections.SelectedItem);
         }
     }

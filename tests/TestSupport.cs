@@ -6,6 +6,9 @@ using System.Threading;
 using System.Windows.Forms;
 using PELDEBEX.Client.Access.Proxy;
 using PELDEBEX.Client.Entity.Summary;
+using PELDEBEX.Client.Framework.Business;
+using PELDEBEX.Client.Framework.Main.Shell.Types;
+using PELDEBEX.Client.Shell;
 using PELDEBEX.Client.Modules;
 using Xunit;
 
@@ -20,6 +23,25 @@ namespace EntitySummary.Tests
         {
             ServerProvider.Connect(null);
             StandInModule.RegisterAll();
+        }
+
+        // Builds and shows the main window as Program.Main does.
+        public static FrmMain StartMainWindow()
+        {
+            Start();
+            var frmMain = new FrmMain();
+            PELDEBEX.Client.Global.Global.FrmMain = frmMain;
+            frmMain.Show();
+            return frmMain;
+        }
+
+        // Chooses a section and one of its entities as a user does, and waits for the summary.
+        public static void Choose(FrmMain frmMain, NavBarEntityType section, string name)
+        {
+            Field<ListBox>(frmMain, "m_lstSections").SelectedItem = section;
+            var entities = Field<ListBox>(frmMain, "m_lstEntities");
+            entities.SelectedItem = entities.Items.Cast<EntityItemBase>().First(i => i.Name == name);
+            WaitForSummary(Field<CtrlEntitySummary>(frmMain, "m_summary"));
         }
 
         public static void WaitFor(Func<bool> condition, int milliseconds = 15000)
