@@ -118,6 +118,7 @@ namespace EntitySummary.Tests
         {
             Show(Ann);
             var open = Button("https://ann-lee.example.com/cv", ControlIconList.Internet);
+            Assert.Equal("https://ann-lee.example.com/cv", open.Parent.Controls.OfType<TextEdit>().Single(t => t.Top == open.Top).Text);
             Assert.Equal(new[] { "https://ann-lee.example.com/cv" }, Browse(open.PerformClick, 10, "https://ann-lee.example.com/cv"));
 
             // Other schemes open nothing.

@@ -66,6 +66,19 @@ namespace EntitySummary.Tests
         }
 
         [Fact]
+        public void AnEarlierLoadThatFinishesLaterDoesNotReplaceTheShownEntity()
+        {
+            var before = Application.OpenForms.Cast<Form>().ToList();
+            var page = Load(GridTests.Ann);
+            Actions.PerformAction(GridTests.Module, GridTests.OlderLoad, null, new MultiEntityArgs(new List<IEntityItem> { ContactDB.GetAll().First(c => c.FirstName == "Bob") }));
+            var box = TestSupport.PhotoBox(before);
+            Load(GridTests.Ann);
+            box.Invoke(new MethodInvoker(box.Close));
+            TestSupport.Pump(1500);
+            Assert.Equal("Dr. Ann Lee CTO", TestSupport.Field<Label>(page, "m_lblName").Text);
+        }
+
+        [Fact]
         public void ProjectPropertiesShowAsIconLabelsAndPercentCompleteAsAProgressBar()
         {
             var page = Load(ProjectDB.GetAll().First(p => p.Name == "Website relaunch"));

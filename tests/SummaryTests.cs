@@ -121,6 +121,12 @@ namespace EntitySummary.Tests
             Assert.Equal("company|Acme Corp|company|Initech", Blocks[6]);
             Assert.Equal("contact|Ann Lee|contact|Bob Stone|contact|Mia Cole", Blocks[7]);
             Assert.Equal(8, Rows.Count);
+
+            // A type no longer among the loaded ones leaves the type line out.
+            var project = (ProjectItem)Find("Website relaunch");
+            Perform(ActionGUIDs.ACTION_ENTITY_SUMMARY_SHOW, new ProjectItem(project.Id, project.Name, Guid.NewGuid(), project.ShareItems));
+            TestSupport.WaitForSummary(m_summary);
+            Assert.Matches("^owner\\|Dana Fischer\\|created\\|.*\\|ticket id\\|T-1042$", Blocks[0]);
         }
 
         [Fact]
@@ -150,14 +156,14 @@ namespace EntitySummary.Tests
         public void RefreshEventShowsTheShownEntityAgainAndIgnoresOthers()
         {
             Show("Ann Lee");
-            var first = Panels[0];
+            var shown = Panels;
             ModuleInfoCollection.DefaultModule.RaiseEvent(EventGUIDs.GUID_EVENT_MODULE_ENTITY_REFRESH, null, new RefreshEntityArgs(new[] { Find("Acme Corp").Entity }));
             Assert.False(Querying);
-            Assert.False(first.IsDisposed);
+            Assert.False(shown[0].IsDisposed);
             ModuleInfoCollection.DefaultModule.RaiseEvent(EventGUIDs.GUID_EVENT_MODULE_ENTITY_REFRESH, null, new RefreshEntityArgs(new[] { Find("Acme Corp").Entity, Find("Ann Lee").Entity }));
             Assert.True(Querying);
             TestSupport.WaitForSummary(m_summary);
-            Assert.True(first.IsDisposed);
+            Assert.All(shown, p => Assert.True(p.IsDisposed));
             Assert.Equal(5, Panels.Count);
         }
 
@@ -197,14 +203,25 @@ namespace EntitySummary.Tests
         {
             var before = Application.OpenForms.Cast<Form>().ToList();
             Perform(ActionGUIDs.ACTION_ENTITY_SUMMARY_SHOW, Find("Bob Stone"));
-            Form box = null;
-            TestSupport.WaitFor(() => (box = Application.OpenForms.Cast<Form>().Except(before).FirstOrDefault(f => f.Text == "Contact photo")) != null);
+            var box = TestSupport.PhotoBox(before);
             box.Invoke(new MethodInvoker(box.Close));
             TestSupport.WaitForSummary(m_summary);
             Assert.Equal("Bob Stone Buyer", Caption);
             Assert.Equal(96, Logo.Width);
             Assert.Contains("Error parsing contact photo ArgumentException", s_log.Lines);
             Perform(ActionGUIDs.ACTION_ENTITY_SUMMARY_SHOW); // so a later language change does not show Bob again
+        }
+
+        [Fact]
+        public void AnEarlierQueryThatFinishesLaterDoesNotReplaceTheShownEntity()
+        {
+            var before = Application.OpenForms.Cast<Form>().ToList();
+            Perform(ActionGUIDs.ACTION_ENTITY_SUMMARY_SHOW, Find("Bob Stone"));
+            var box = TestSupport.PhotoBox(before);
+            Show("Ann Lee");
+            box.Invoke(new MethodInvoker(box.Close));
+            TestSupport.Pump(1500);
+            Assert.Equal("Dr. Ann Lee CTO", Caption);
         }
 
         [Fact]

@@ -74,6 +74,19 @@ namespace EntitySummary.Tests
                 .Invoke(link, new object[] { new LinkLabelLinkClickedEventArgs(link.Links[0]) });
         }
 
+        // Bob's photo cannot be read, so his query waits on a message box until the box is closed.
+        public static Form PhotoBox(List<Form> before)
+        {
+            Form box = null;
+            WaitFor(() => (box = Application.OpenForms.Cast<Form>().Except(before).FirstOrDefault(f => f.Text == "Contact photo")) != null);
+            return box;
+        }
+
+        public static void Pump(int milliseconds)
+        {
+            for (var end = DateTime.Now.AddMilliseconds(milliseconds); DateTime.Now < end; Thread.Sleep(20)) Application.DoEvents();
+        }
+
         public static IEnumerable<Control> All(Control root)
         {
             return root.Controls.Cast<Control>().SelectMany(c => new[] { c }.Concat(All(c)));

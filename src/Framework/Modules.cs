@@ -69,6 +69,7 @@ namespace PELDEBEX.Client.Framework
     public static class ModuleInfo
     {
         public const string Contact = Actions.Commmon_ActivateItems_Funtion;
+        public const string Company = Actions.Commmon_ActivateItems_Funtion;
     }
 
     public class ModuleEntry

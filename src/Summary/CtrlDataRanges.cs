@@ -90,8 +90,8 @@ public class CtrlDataRanges : PELDEBEX.Client.Framework.BaseUserControl
     void OnClick(object sender, System.EventArgs e)
     {
         var contact = PELDEBEX.Client.Access.Cache.Shared.ContactDB.ContactFromContactId(contactId);
-        var firstName = contact.FirstName;
-        var lastName = contact.LastName;
+        var firstName = contact?.FirstName;
+        var lastName = contact?.LastName;
 
         var dateRangeDialog = new FrmContactToCompanyDateRange(this.dataRanges, firstName, lastName);
         if (dateRangeDialog.ShowDialog() == DialogResult.OK)
@@ -113,10 +113,11 @@ public class CtrlDataRanges : PELDEBEX.Client.Framework.BaseUserControl
             {
                 var item = PELDEBEX.Client.Access.Cache.Shared.CompanyDB.CompanyFromCompanyId(companyId);
                 if (item != null)
-                    ModuleInfoCollection.InstanceOf()[ModuleInfo.Contact].PrimaryModule.PerformAction(AppActionType.Select, this,
+                    ModuleInfoCollection.InstanceOf()[ModuleInfo.Company].PrimaryModule.PerformAction(AppActionType.Select, this,
                                                    new SelectItemsArgs(EntityType.Company, new IEntityItem[] { item }));
             }
         }
+        dateRangeDialog.Dispose();
     }
 
     void ReCreatContent()
@@ -192,7 +193,7 @@ public class CtrlDataRanges : PELDEBEX.Client.Framework.BaseUserControl
                     {
                         // The tooltip holds the full comment, while the label text only shows its
                         // first line.
-                        new ToolTip().SetToolTip(label, dateRange.Comment);
+                        new ToolTip(components ??= new System.ComponentModel.Container()).SetToolTip(label, dateRange.Comment);
                     }
                 }
             }

@@ -20,12 +20,13 @@ namespace PELDEBEX.Client.Entity.Summary
         {
             get
             {
-                if (HomePage == null)
+                if (string.IsNullOrEmpty(HomePage))
                 {
                     return null;
                 }
 
-                if (HomePage.StartsWith("http://", System.StringComparison.InvariantCultureIgnoreCase))
+                if (HomePage.StartsWith("http://", System.StringComparison.InvariantCultureIgnoreCase)
+                    || HomePage.StartsWith("https://", System.StringComparison.InvariantCultureIgnoreCase))
                 {
                     return HomePage;
                 }

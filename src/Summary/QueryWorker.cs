@@ -1101,10 +1101,7 @@ namespace PELDEBEX.Client.Entity.Summary
                 // isShared is true when opportunities are configured at company level. It is
                 // passed to the loader so that items shared at company level are included.
                 bool isShared = ItemList.Opportunity.GetEntityLevel(EntityType.Company) == EntityLevel.Company;
-                // Company opportunities read their Max from ContactSummaryConfig, not
-                // CompanySummaryConfig. The same holds for emails, calls, tasks, waybills,
-                // tickets, invoices and SMS below. Only Calendar and Note use the company config.
-                OpportunityListViewSet opportunities = ServerProvider.Server.OpportunityDB.LoadAllTopLatest(companyItem.Entity, isShared, ContactSummaryConfig.InstanceOf().Opportunity.Max);
+                OpportunityListViewSet opportunities = ServerProvider.Server.OpportunityDB.LoadAllTopLatest(companyItem.Entity, isShared, CompanySummaryConfig.InstanceOf().Opportunity.Max);
                 foreach (OpportunityListView o in opportunities.Data)
                 {
                     bool isWon = o.Stage?.IsCompletedWon ?? false;
@@ -1116,7 +1113,7 @@ namespace PELDEBEX.Client.Entity.Summary
             {
                 Entity companyEntity = new Entity(EntityType.Company, companyItem.Id);
                 EntityLevel entityLevel = ItemList.Email.GetEntityLevel(EntityType.Company);
-                foreach (Email email in ServerProvider.Server.EmailDB.ReadTopLatest(companyEntity, _parentEntity, entityLevel, ItemDirection.Incoming, ContactSummaryConfig.InstanceOf().IncomingEmail.Max))
+                foreach (Email email in ServerProvider.Server.EmailDB.ReadTopLatest(companyEntity, _parentEntity, entityLevel, ItemDirection.Incoming, CompanySummaryConfig.InstanceOf().IncomingEmail.Max))
                 {
                     content.AddItem(new ViewItem(email.Id, ItemType.Email, email.Subject, email.SentOn.ToLocalTime(), email.OwnerId, email.Direction));
                 }
@@ -1126,7 +1123,7 @@ namespace PELDEBEX.Client.Entity.Summary
             {
                 Entity companyEntity = new Entity(EntityType.Company, companyItem.Id);
                 EntityLevel entityLevel = ItemList.Email.GetEntityLevel(EntityType.Company);
-                foreach (Email email in ServerProvider.Server.EmailDB.ReadTopLatest(companyEntity, _parentEntity, entityLevel, ItemDirection.Outgoing, ContactSummaryConfig.InstanceOf().OutgoingEmail.Max))
+                foreach (Email email in ServerProvider.Server.EmailDB.ReadTopLatest(companyEntity, _parentEntity, entityLevel, ItemDirection.Outgoing, CompanySummaryConfig.InstanceOf().OutgoingEmail.Max))
                 {
                     content.AddItem(new ViewItem(email.Id, ItemType.Email, email.Subject, email.SentOn.ToLocalTime(), email.OwnerId, email.Direction));
                 }
@@ -1135,7 +1132,7 @@ namespace PELDEBEX.Client.Entity.Summary
             if (CompanySummaryConfig.InstanceOf().Call.Visible)
             {
                 bool isShared = ItemList.Phone.GetEntityLevel(EntityType.Company) == EntityLevel.Company;
-                PhoneListViewSet calls = ServerProvider.Server.PhoneDB.LoadAllTopLatest(companyItem.Entity, isShared, ContactSummaryConfig.InstanceOf().Call.Max);
+                PhoneListViewSet calls = ServerProvider.Server.PhoneDB.LoadAllTopLatest(companyItem.Entity, isShared, CompanySummaryConfig.InstanceOf().Call.Max);
                 foreach (PhoneListView c in calls.Data)
                 {
                     string item;
@@ -1155,7 +1152,7 @@ namespace PELDEBEX.Client.Entity.Summary
             if (CompanySummaryConfig.InstanceOf().Task.Visible)
             {
                 bool isShared = ItemList.Task.GetEntityLevel(EntityType.Company) == EntityLevel.Company;
-                TaskListViewSet tasks = ServerProvider.Server.TaskDB.LoadAllTopLatest(companyItem.Entity, isShared, ContactSummaryConfig.InstanceOf().Task.Max);
+                TaskListViewSet tasks = ServerProvider.Server.TaskDB.LoadAllTopLatest(companyItem.Entity, isShared, CompanySummaryConfig.InstanceOf().Task.Max);
                 foreach (TaskListView t in tasks.Data)
                 {
                     content.AddItem(new ViewItem(t.Id, ItemType.Task, t.Subject, t.ModifiedOn.ToLocalTime(), t.OwnerId));
@@ -1187,7 +1184,7 @@ namespace PELDEBEX.Client.Entity.Summary
             if (CompanySummaryConfig.InstanceOf().Waybill.Visible)
             {
                 bool isShared = ItemList.Waybill.GetEntityLevel(EntityType.Company) == EntityLevel.Company;
-                WaybillListViewSet waybills = ServerProvider.Server.WaybillDB.LoadAllTopLatest(companyItem.Entity, isShared, ContactSummaryConfig.InstanceOf().Waybill.Max);
+                WaybillListViewSet waybills = ServerProvider.Server.WaybillDB.LoadAllTopLatest(companyItem.Entity, isShared, CompanySummaryConfig.InstanceOf().Waybill.Max);
                 foreach (WaybillListView w in waybills.Data)
                 {
                     content.AddItem(new ViewItem(w.Id, ItemType.Waybill, w.WaybillNumber.ToString(), w.ModifiedOn.ToLocalTime(), w.OwnerId));
@@ -1197,7 +1194,7 @@ namespace PELDEBEX.Client.Entity.Summary
             if (CompanySummaryConfig.InstanceOf().Ticket.Visible)
             {
                 bool isShared = ItemList.Ticket.GetEntityLevel(EntityType.Company) == EntityLevel.Company;
-                TicketListViewSet tickets = ServerProvider.Server.TicketDB.LoadAllTopLatest(companyItem.Entity, isShared, ContactSummaryConfig.InstanceOf().Ticket.Max);
+                TicketListViewSet tickets = ServerProvider.Server.TicketDB.LoadAllTopLatest(companyItem.Entity, isShared, CompanySummaryConfig.InstanceOf().Ticket.Max);
                 foreach (TicketListView t in tickets.Data)
                 {
                     content.AddItem(new ViewItem(t.Id, ItemType.Ticket, t.Subject, t.ModifiedOn.ToLocalTime(), t.OwnerId));
@@ -1207,7 +1204,7 @@ namespace PELDEBEX.Client.Entity.Summary
             if (CompanySummaryConfig.InstanceOf().Invoice.Visible)
             {
                 bool isShared = ItemList.Invoice.GetEntityLevel(EntityType.Company) == EntityLevel.Company;
-                InvoiceBaseListViewSet invoices = ServerProvider.Server.InvoiceBaseDB.LoadAllTopLatest(companyItem.Entity, isShared, ContactSummaryConfig.InstanceOf().Invoice.Max);
+                InvoiceBaseListViewSet invoices = ServerProvider.Server.InvoiceBaseDB.LoadAllTopLatest(companyItem.Entity, isShared, CompanySummaryConfig.InstanceOf().Invoice.Max);
                 foreach (InvoiceBaseListView i in invoices.Data)
                 {
                     bool isCredit = i.Type == InvoiceType.CreditNote;
@@ -1219,7 +1216,7 @@ namespace PELDEBEX.Client.Entity.Summary
             if (CompanySummaryConfig.InstanceOf().SMS.Visible)
             {
                 bool isShared = ItemList.SMS.GetEntityLevel(EntityType.Company) == EntityLevel.Company;
-                SMSMainListViewSet messages = ServerProvider.Server.SMSMainDB.LoadAllTopLatest(companyItem.Entity, isShared, ContactSummaryConfig.InstanceOf().SMS.Max);
+                SMSMainListViewSet messages = ServerProvider.Server.SMSMainDB.LoadAllTopLatest(companyItem.Entity, isShared, CompanySummaryConfig.InstanceOf().SMS.Max);
                 foreach (var m in messages.Data)
                 {
                     var message = (string.IsNullOrWhiteSpace(m.CustomerName) || string.IsNullOrWhiteSpace(m.CustomerNumber)) ? string.Format("{0}({1})", m.CustomerNumber, m.LastMessageTime.ToLocalTime()) : string.Format("{0}({1}, {2})", m.CustomerName, m.CustomerNumber, m.LastMessageTime.ToLocalTime());
@@ -1240,9 +1237,13 @@ namespace PELDEBEX.Client.Entity.Summary
             ProjectLong project = ProjectDB.Read(e.Id);
             ViewContent content = new ViewContent { Name = e.Name, Icon = Control96IconList.ImageList.Images[Control96IconList.Project] };
             IList<GeneralUnit> visibleUnitArray = ProjectSummaryConfig.InstanceOf().GetVisibleUnitList();
-            // ToDictionary throws on duplicate units and on a null list. Unlike the Contact and
-            // Company versions, this method has no null check for visibleUnitArray before this
-            // call.
+            // As for contacts and companies, a null unit list shows only the header content.
+            if (visibleUnitArray == null)
+            {
+                return content;
+            }
+
+            // ToDictionary throws on duplicate units.
             Dictionary<GeneralUnit, ViewBlock> unitDic = visibleUnitArray.ToDictionary(unit => unit, unit => new ViewBlock());
 
             // unitDic is already built before this null check. Only the header content is returned
@@ -1273,13 +1274,16 @@ namespace PELDEBEX.Client.Entity.Summary
                     if (e.TypeId != Guid.Empty)
                     {
                         ProjectPropertyViewEntry entry = new ProjectPropertyViewEntry { Name = ProjectFieldsConfig.InstanceOf().TypeField.ToString() };
-                        // First() throws InvalidOperationException when no loaded project type has
-                        // this TypeId.
-                        ProjectType type = ServerProvider.Server.ProjectTypeDB.LoadAll().First(t => t.Id == e.TypeId);
-                        entry.IconIndex = type.IconIndex;
-                        entry.PropertyType = ProjectPropertyType.Type;
-                        entry.Lines.Add(type.Name);
-                        block.Entries.Add(entry);
+                        // As for status and priority, a type id that no loaded project type has
+                        // adds nothing.
+                        ProjectType type = ServerProvider.Server.ProjectTypeDB.LoadAll().FirstOrDefault(t => t.Id == e.TypeId);
+                        if (type != null)
+                        {
+                            entry.IconIndex = type.IconIndex;
+                            entry.PropertyType = ProjectPropertyType.Type;
+                            entry.Lines.Add(type.Name);
+                            block.Entries.Add(entry);
+                        }
                     }
                     else
                     {
@@ -1436,10 +1440,10 @@ namespace PELDEBEX.Client.Entity.Summary
                         }
                         if (viewEntryExceedMaxCount)
                         {
-                            // The remainder counts BusinessEntities, which may include ids that
-                            // CategoryDB could not resolve. For example, with 10 entities, 8
-                            // resolvable and a Max of 5, the text reports 5 more.
-                            int num2 = project.BusinessEntities.Count - num;
+                            // The remainder counts only the categories that CategoryDB resolved.
+                            // For example, with 10 entities, 8 resolvable and a Max of 5, the text
+                            // reports 3 more.
+                            int num2 = categoryIdArray.Length - num;
                             ViewEntry entry = new ViewEntry { Name = Ellipsis };
                             entry.Lines.Add(LanguageService.GetString(LanguageConstant.C528, num2, (num2 == 1) ? EntityName.Category.ToLower() : EntityName.CategoryPlural.ToLower()));
                             block.Entries.Add(entry);

@@ -72,7 +72,8 @@ namespace PELDEBEX.Client.Entity.Summary
             // Negative delta means wheel toward the user, so the panel scrolls down by one page.
             if (_e.Delta < 0)
             {
-                _scrollableControl.VerticalScroll.Value += _scrollableControl.VerticalScroll.LargeChange;
+                // Clamps to the bottom, the last value that still shows a whole page.
+                _scrollableControl.VerticalScroll.Value = Math.Min(_wheelDelta + _wheelRange, _scrollableControl.VerticalScroll.Maximum - _wheelRange + 1);
                 return;
             }
 

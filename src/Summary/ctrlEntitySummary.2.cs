@@ -101,6 +101,13 @@ namespace PELDEBEX.Client.Entity.Summary {
 			// Stored before the worker runs, so ShareItem and the items grid see this request.
 			m_lastRequest = request;
 
+			// An earlier worker still running is detached, so its late result is dropped.
+			if (m_queryWorker != null) {
+				m_queryWorker.WorkerCompleted -= m_queryWorker_WorkerCompleted;
+				m_queryWorker.WorkerException -= m_queryWorker_WorkerException;
+				m_queryWorker = null;
+			}
+
 			if (request.Entities.Count == 0) {
 				// Show no entities summary.
 				SuspendLayout();

@@ -128,6 +128,15 @@ namespace PELDEBEX.Client.Entity.Summary
             // Kept so a refresh event or a language switch can repeat the same query.
             _multiEntity = entity;    // Remember fot refreshing
 
+            // An earlier worker still running is detached, so its late result does not replace
+            // what this request shows.
+            if (_qw != null)
+            {
+                _qw.WorkerCompleted -= QueryWorkerCompleted;
+                _qw.WorkerException -= QueryWorkerException;
+                _qw = null;
+            }
+
             // An empty selection clears the page and starts no query.
             if (entity.Entities.Count == 0)
             {
@@ -152,8 +161,7 @@ namespace PELDEBEX.Client.Entity.Summary
                 parentEntity = _multiEntity.ParentEntity.Entity;
             }
 
-            // A new worker is created for every request; an earlier worker still running is not
-            // cancelled.
+            // A new worker is created for every request.
             _qw = new QueryWorker(parentEntity);
             _qw.WorkerCompleted += QueryWorkerCompleted;
             _qw.WorkerException += QueryWorkerException;
@@ -211,7 +219,7 @@ namespace PELDEBEX.Client.Entity.Summary
 
                 // Removing a child from Controls does not dispose it, so each block and the item
                 // list is disposed before the collection is cleared.
-                foreach (Control c in m_pnlBlocks.Controls)
+                foreach (Control c in m_pnlBlocks.Controls.Cast<Control>().ToList())
                 {
                     c.Dispose();
                 }

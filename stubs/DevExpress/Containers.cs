@@ -61,6 +61,8 @@ namespace DevExpress.XtraEditors
 
         public int LargeChange => m_scroll.LargeChange;
 
+        public int Maximum => m_scroll.Maximum;
+
         public int Value
         {
             get => m_scroll.Value;
